@@ -9,7 +9,7 @@ namespace SimpleReNamer
 {
 	public class SRNMainForm : System.Windows.Forms.Form
 	{
-        public static string configPath = Application.StartupPath + "\\config.xml";
+        public static string configPath = Path.Combine(Application.StartupPath, "config.xml");
 
 		ImageList Icons = new ImageList();
         ImageList ThumbList = new ImageList();
@@ -31,8 +31,7 @@ namespace SimpleReNamer
             // exits at once.
             if (System.Diagnostics.Process.GetProcessesByName(System.Diagnostics.Process.GetCurrentProcess().ProcessName).Length > 1)
             {
-                Application.Exit();
-                return;
+                Environment.Exit(0);
             }
             this.listViewItemSorter = new ListViewItemComparer();
             // There is one comparer mode per column: name, type, size, time. The array length must
@@ -52,6 +51,7 @@ namespace SimpleReNamer
 			Icons.Images.Add(KreisLibrary.GetIcon.GetIconDLL(KreisLibrary.GetIcon.WindowsShellDLL, true, 3));
 			Icons.Images.Add(KreisLibrary.GetIcon.GetIconDLL(KreisLibrary.GetIcon.WindowsShellDLL, true, 4));
 			DirectoryTree.ImageList = Icons;
+			DirectoryTree.PathSeparator = Path.DirectorySeparatorChar.ToString();
 
             if (File.Exists(configPath))
             {
@@ -64,7 +64,8 @@ namespace SimpleReNamer
                 MessageBox.Show("設定ファイルが存在しません、全て初期値を使用します", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             DirectoryView.GridLines = XMLConfigCls.GridLines;
-            ImagePreview.Visible = XMLConfigCls.ImagePreview;
+            pnl_ImagePreview.Visible = XMLConfigCls.ImagePreview;
+            フィルタ有効ToolStripMenuItem.Checked = XMLConfigCls.FilterRules;
             // HeaderSize must hold at least as many entries as there are columns, here four.
             for (int i = 0; i < DirectoryView.Columns.Count; i++)
             {
@@ -216,6 +217,7 @@ namespace SimpleReNamer
             this.終了XToolStripMenuItem.Name = "終了XToolStripMenuItem";
             this.終了XToolStripMenuItem.Size = new System.Drawing.Size(118, 22);
             this.終了XToolStripMenuItem.Text = "終了(&X)";
+            this.終了XToolStripMenuItem.Click += new System.EventHandler(this.終了XToolStripMenuItem_Click);
             // 
             // オプションOToolStripMenuItem
             // 
@@ -662,7 +664,7 @@ namespace SimpleReNamer
 			TreeNode node = e.Node;
 			node.Nodes.Clear();
 
-			DirectoryInfo current_dir = new DirectoryInfo(node.FullPath);
+			DirectoryInfo current_dir = new DirectoryInfo(GetValidDirPath(node.FullPath));
 			if (current_dir.Exists)
 			{
 				DirectoryInfo[] dirs = current_dir.GetDirectories();
@@ -706,10 +708,10 @@ namespace SimpleReNamer
 				node.Nodes.Add("dummy");
 			}
 
-			// InitialOpenDir is split on backslashes, and index 0, the drive, is skipped. Any node
+			// InitialOpenDir is split on the separator, and index 0, the drive, is skipped. Any node
 			// whose name matches a segment is expanded. A match on the last segment is remembered
 			// in End, so MakeRootNode can select the saved folder after the tree is built.
-			string[] parseDirs = XMLConfigCls.InitialOpenDir.Split(new char[] { '\\' });
+			string[] parseDirs = XMLConfigCls.InitialOpenDir.Split(new char[] { Path.DirectorySeparatorChar });
 			for (int i = 1; i < parseDirs.Length; i++)
 			{
 				if (node.Text == parseDirs[i])
@@ -757,8 +759,8 @@ namespace SimpleReNamer
                             {
                                 // With filtering off, an unfiltered listing is taken once and the
                                 // loop breaks. With filtering on, each pattern split from
-                                // FilterRulesText on '|' adds its own matches, so an item that
-                                // matches two patterns is listed twice.
+                                // FilterRulesText on '|' adds its own matches, and an item that
+                                // matches two patterns is still listed once.
                                 if (!XMLConfigCls.FilterRules)
                                 {	//  タイプフィルタなしモードの場合
                                     dirs.AddRange(Directory.GetDirectories(dir));
@@ -769,7 +771,7 @@ namespace SimpleReNamer
                                     dirs.AddRange(Directory.GetDirectories(dir, condition));
                                 }
                             }
-                            foreach (String dirItem in dirs)
+                            foreach (String dirItem in new HashSet<String>(dirs))
                             {
                                 this.ListAdd(dirItem, -1);
                             }
@@ -789,7 +791,7 @@ namespace SimpleReNamer
                                     files.AddRange(Directory.GetFiles(dir, condition));
                                 }
                             }
-                            foreach (String fileItem in files)
+                            foreach (String fileItem in new HashSet<String>(files))
                             {
                                 this.ListAdd(fileItem, -1);
                             }
@@ -817,10 +819,9 @@ namespace SimpleReNamer
                             Image thumbImg = this.createThumbnail(img, XMLConfigCls.ThumbnailSize.Width, XMLConfigCls.ThumbnailSize.Height);
                             this.ThumbList.Images.Add(thumbImg);
                             ListAdd(file, i);
-                            // The thumbnail has already been added to ThumbList before these
-                            // disposals run.
+                            // Only the loaded file is disposed. The thumbnail stays alive, since
+                            // an ImageList may keep that very object until it draws it.
                             img.Dispose();
-                            thumbImg.Dispose();
                             i++;
                         }
                         break;
@@ -879,9 +880,10 @@ namespace SimpleReNamer
 
 		private String GetValidDirPath(String node_fullpath)
 		{
-			// TreeNode.FullPath joins the drive text, which already ends in a backslash, with the
-			// separator, which gives "C:\\dir". Collapsing the double backslash gives "C:\dir".
-			return node_fullpath.Replace(@"\\", @"\");
+			// TreeNode.FullPath joins the drive text, which already ends in the separator, with the
+			// separator, which gives "C:\\dir" or "//dir". Collapsing the doubled separator gives
+			// "C:\dir" or "/dir".
+			return node_fullpath.Replace(new string(Path.DirectorySeparatorChar, 2), Path.DirectorySeparatorChar.ToString());
         }
 
 		private void ListAdd(String path, Int32 imgIndex)
@@ -909,8 +911,8 @@ namespace SimpleReNamer
 					clsViewItem.Text = fi.Name;
 					clsViewItem.SubItems.Add(ext.Substring(1));
                     // The size is shown in whole kilobytes, truncated, so a 1500-byte file shows
-                    // "1 KB". Folders get "0" so that the Integer column mode has a value.
-                    clsViewItem.SubItems.Add(fi.Length / 1024 + " KB");
+                    // "1". Folders get "0" so that the Integer column mode has a value.
+                    clsViewItem.SubItems.Add((fi.Length / 1024).ToString());
 					clsViewItem.SubItems.Add(fi.LastWriteTime.ToString());
 					clsViewItem.ImageIndex = imgIndex;
 					break;
@@ -949,7 +951,7 @@ namespace SimpleReNamer
             string beforefullname = Target.SubItems[4].Text;
             // The new name always stays in the same folder as the old one. Renaming to the same
             // full path returns early, before any existence check.
-            string afterfullname = Path.GetDirectoryName(beforefullname) + @"\" + aftername;
+            string afterfullname = Path.Combine(Path.GetDirectoryName(beforefullname), aftername);
             // The comparison is ordinal and case-sensitive, so a change in case only still goes on
             // to the move.
             if (beforefullname == afterfullname) return;
@@ -1080,9 +1082,8 @@ namespace SimpleReNamer
             string genesis = DirectoryView.SelectedItems[0].SubItems[4].Text;
             string filename = Path.GetFileName(genesis);
 
-            // A 【tag】 prefix is taken as class1. A [tag] prefix is looked for only right after a
-            // 【tag】, so a name that starts with [tag] alone keeps it in the name box. \w* allows
-            // an empty tag, so 【】 yields an empty class1.
+            // A 【tag】 prefix is taken as class1, and a [tag] prefix after it, or at the start when
+            // there is no 【tag】, as class2. \w* allows an empty tag, so 【】 yields an empty class1.
             System.Text.RegularExpressions.Regex reg1 = new System.Text.RegularExpressions.Regex("^【\\w*】");
             System.Text.RegularExpressions.Regex reg2 = new System.Text.RegularExpressions.Regex(@"^\[\w*\]");
 
@@ -1095,13 +1096,13 @@ namespace SimpleReNamer
                 // "abc".
                 class1txt = m.Value.Substring(1, m.Value.Length - 2);
                 filename = filename.Remove(0, m.Value.Length);
+            }
 
-                m = reg2.Match(filename);
-                if (m.Success)
-                {
-                    class2txt = m.Value.Substring(1, m.Value.Length - 2);
-                    filename = filename.Remove(0, m.Value.Length);
-                }
+            m = reg2.Match(filename);
+            if (m.Success)
+            {
+                class2txt = m.Value.Substring(1, m.Value.Length - 2);
+                filename = filename.Remove(0, m.Value.Length);
             }
             after_class1.Text = class1txt;
             after_class2.Text = class2txt;
@@ -1224,15 +1225,16 @@ namespace SimpleReNamer
 
         private void watchdog_Changed(object source, FileSystemEventArgs e)
         {
+            // A Created event adds the item once, whatever the list holds.
+            if (e.ChangeType == WatcherChangeTypes.Created)
+            {
+                ListAdd(e.FullPath, -1);
+                return;
+            }
             foreach (ListViewItem item in DirectoryView.Items)
             {
                 switch (e.ChangeType)
                 {
-                    case WatcherChangeTypes.Created:
-                        ListAdd(e.FullPath, -1);
-                        // A Created event adds the item once and returns, whatever item the loop
-                        // is on. An empty list never enters the loop, so nothing is added to it.
-                        return;
                     case WatcherChangeTypes.Deleted:
                         if (item.Text == e.Name)
                         {
@@ -1304,8 +1306,13 @@ namespace SimpleReNamer
         private void フィルタ有効ToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             this.フィルタ有効ToolStripMenuItem.Checked = !this.フィルタ有効ToolStripMenuItem.Checked;
-            this.XMLConfigCls.FilterRules = !this.フィルタ有効ToolStripMenuItem.Checked;
+            this.XMLConfigCls.FilterRules = this.フィルタ有効ToolStripMenuItem.Checked;
             this.MakeFileList(this.ActiveDirPath.Text);
+        }
+
+        private void 終了XToolStripMenuItem_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
         }
 
         private void バージョン情報ToolStripMenuItem_Click(object sender, System.EventArgs e)

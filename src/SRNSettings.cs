@@ -208,6 +208,7 @@ namespace SimpleReNamer
 			this.btn_openFolder.TabIndex = 2;
 			this.btn_openFolder.Text = "...";
 			this.btn_openFolder.UseVisualStyleBackColor = true;
+			this.btn_openFolder.Click += new EventHandler(this.btn_openFolder_Click);
 			// 
 			// tb_Homedir
 			// 
@@ -557,11 +558,13 @@ namespace SimpleReNamer
 		}
 
 		/// <summary>
-		/// Runs on every close and writes each control back into tempConfig. The extension list is
-		/// rebuilt from the ListBox in its display order.
+		/// Runs on a close with OK and writes each control back into tempConfig; any other close
+		/// leaves it as it was. The extension list is rebuilt from the ListBox in its display order.
 		/// </summary>
 		private void SRNSettings_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			if (this.DialogResult != DialogResult.OK)
+				return;
 			tempConfig.InitialOpenDir = this.tb_Homedir.Text;
 			tempConfig.PrevDirSave = this.cb_Homedir_Auto.Checked;
 			tempConfig.ImagePreview = this.cb_ImagePreview.Checked;
@@ -584,7 +587,7 @@ namespace SimpleReNamer
 
 		/// <summary>
 		/// Shows the defaults from a fresh XMLConfig in the controls. They are written to
-		/// tempConfig only when the form closes.
+		/// tempConfig only when the form closes with OK.
 		/// </summary>
 		private void btn_Initialize_Click(object sender, EventArgs e)
 		{
@@ -605,6 +608,16 @@ namespace SimpleReNamer
 			// SelectedIndex is -1 when nothing is selected, and RemoveAt(-1) would throw.
 			if (this.ExtensionList.SelectedIndex != -1) {
 				this.ExtensionList.Items.RemoveAt(this.ExtensionList.SelectedIndex);
+			}
+		}
+
+		private void btn_openFolder_Click(object sender, EventArgs e)
+		{
+			using (FolderBrowserDialog dialog = new FolderBrowserDialog()) {
+				dialog.SelectedPath = this.tb_Homedir.Text;
+				if (dialog.ShowDialog() == DialogResult.OK) {
+					this.tb_Homedir.Text = dialog.SelectedPath;
+				}
 			}
 		}
 

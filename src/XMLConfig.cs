@@ -32,7 +32,16 @@ namespace SimpleReNamer
         // スプリッタ位置
         public int SplitterDistance = 212;
         // 画像フォーマット
+        [System.Xml.Serialization.XmlIgnore]
         public List<string> ImageFileExtension = new List<string> { "jpg", "jpeg", "bmp", "dib", "png", "tiff", "tif" };
+        // Saved as ImageFileExtension. A saved list replaces the defaults above, which
+        // XmlSerializer would keep and append to if it read into the list itself.
+        [System.Xml.Serialization.XmlArray("ImageFileExtension")]
+        public string[] ImageFileExtensionXml
+        {
+            get { return ImageFileExtension.ToArray(); }
+            set { ImageFileExtension = new List<string>(value); }
+        }
 
         // フィルタルールを保存するか
         public bool FilterRules;
