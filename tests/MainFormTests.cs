@@ -28,6 +28,16 @@ namespace SimpleReNamer.Tests
             return path;
         }
 
+        string[] OnDisk()
+        {
+            return Directory.GetFiles(h.Dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+        }
+
+        string RenameBar()
+        {
+            return string.Join("|", new[] { "after_class1", "after_class2", "after_name", "after_extension" }.Select(f => h.Get<TextBox>(f).Text));
+        }
+
         void ClickMenu(string item)
         {
             h.Get<ToolStripMenuItem>(item).PerformClick();
@@ -268,14 +278,11 @@ namespace SimpleReNamer.Tests
             h.Make("[b]x.txt");
             h.Make("【a】[b]x.txt");
             h.Start();
-            Func<string, string> fields = name =>
-            {
-                h.Select(name);
-                return string.Join("|", new[] { "after_class1", "after_class2", "after_name", "after_extension" }.Select(f => h.Get<TextBox>(f).Text));
-            };
 
-            Assert.Equal("|b|x|.txt", fields("[b]x.txt"));
-            Assert.Equal("a|b|x|.txt", fields("【a】[b]x.txt"));
+            h.Select("[b]x.txt");
+            Assert.Equal("|b|x|.txt", RenameBar());
+            h.Select("【a】[b]x.txt");
+            Assert.Equal("a|b|x|.txt", RenameBar());
         }
 
         [Fact]
@@ -284,8 +291,8 @@ namespace SimpleReNamer.Tests
             h.Make("【tag】[sub]photo.txt");
             h.Start();
             h.Select("【tag】[sub]photo.txt");
+            Assert.Equal("tag|sub|photo|.txt", RenameBar());
             TextBox name = h.Get<TextBox>("after_name");
-            Assert.Equal("tag|sub|photo|.txt", string.Join("|", h.Get<TextBox>("after_class1").Text, h.Get<TextBox>("after_class2").Text, name.Text, h.Get<TextBox>("after_extension").Text));
 
             name.Text = "new";
             Call(h.Form, "after_name_KeyDown", name, new KeyEventArgs(Keys.Return));
@@ -304,7 +311,7 @@ namespace SimpleReNamer.Tests
             Assert.Equal("%N", h.Get<TextBox>("after_name").Text);
 
             h.Get<Button>("btn_rename").PerformClick();
-            Assert.Equal(new[] { "000.txt", "001.txt" }, Directory.GetFiles(h.Dir).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { "000.txt", "001.txt" }, OnDisk());
         }
 
         [Fact]
@@ -318,7 +325,7 @@ namespace SimpleReNamer.Tests
                 h.Select(selected);
                 h.Get<TextBox>("after_name").Text = name;
                 Assert.Single(Answering(() => h.Get<Button>("btn_rename").PerformClick()));
-                Assert.Equal(new[] { "a.txt", "b.txt" }, Directory.GetFiles(h.Dir).Select(Path.GetFileName).OrderBy(n => n));
+                Assert.Equal(new[] { "a.txt", "b.txt" }, OnDisk());
             };
 
             refused("x", new[] { "a.txt", "b.txt" });
@@ -337,7 +344,7 @@ namespace SimpleReNamer.Tests
             Call(h.Form, "DirectoryView_AfterLabelEdit", h.Form.DirectoryView, new LabelEditEventArgs(index, null));
             Assert.True(File.Exists(Path.Combine(h.Dir, "old.txt")));
             Call(h.Form, "DirectoryView_AfterLabelEdit", h.Form.DirectoryView, new LabelEditEventArgs(index, "new.txt"));
-            Assert.Equal(new[] { "new.txt" }, Directory.GetFiles(h.Dir).Select(Path.GetFileName));
+            Assert.Equal(new[] { "new.txt" }, OnDisk());
         }
 
         [Fact]
