@@ -16,6 +16,7 @@ namespace SimpleReNamer
 
         public XMLConfig XMLConfigCls = new XMLConfig();
         TreeNode End = new TreeNode();
+        String OpenDir = "";
 
         Point ImagePreviewMovePoint = new Point(0, 0);
         bool ImagePreviewMove;
@@ -590,6 +591,7 @@ namespace SimpleReNamer
             XMLConfigCls.ClientSize = this.Size;
             XMLConfigCls.ImagePreviewLocation = this.pnl_ImagePreview.Location;
             XMLConfigCls.ImagePreviewSize = this.pnl_ImagePreview.Size;
+            XMLConfigCls.SplitterDistance = this.LeftSplitContainer.SplitterDistance;
             // The open folder is saved only when PrevDirSave is set. Otherwise the earlier
             // InitialOpenDir is written back unchanged.
             if (XMLConfigCls.PrevDirSave)
@@ -617,6 +619,7 @@ namespace SimpleReNamer
 			{
 				InitialOpenDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal); 
 			}
+			OpenDir = InitialOpenDir;
 
 			String[] dirs = System.Environment.GetLogicalDrives();
 			foreach (String dir in dirs)
@@ -643,9 +646,9 @@ namespace SimpleReNamer
 				if (InitialOpenDir != "" && node_root.Text == Path.GetPathRoot(InitialOpenDir))
 				{
 					node_root.Expand();
-					// A length of 3 means a drive root such as "C:\", so the drive node itself is
-					// selected.
-					if (InitialOpenDir.Length == 3)
+					// When the folder is the drive root itself, such as "C:\" or "/", the drive node
+					// is selected.
+					if (InitialOpenDir == node_root.Text)
 					{
 						DirectoryTree.SelectedNode = node_root;
 					}
@@ -708,10 +711,11 @@ namespace SimpleReNamer
 				node.Nodes.Add("dummy");
 			}
 
-			// InitialOpenDir is split on the separator, and index 0, the drive, is skipped. Any node
-			// whose name matches a segment is expanded. A match on the last segment is remembered
-			// in End, so MakeRootNode can select the saved folder after the tree is built.
-			string[] parseDirs = XMLConfigCls.InitialOpenDir.Split(new char[] { Path.DirectorySeparatorChar });
+			// OpenDir, the folder MakeRootNode settled on, is split on the separator, and index 0,
+			// the drive, is skipped. Any node whose name matches a segment is expanded. A match on
+			// the last segment is remembered in End, so MakeRootNode can select that folder after
+			// the tree is built.
+			string[] parseDirs = OpenDir.Split(new char[] { Path.DirectorySeparatorChar });
 			for (int i = 1; i < parseDirs.Length; i++)
 			{
 				if (node.Text == parseDirs[i])

@@ -58,6 +58,21 @@ namespace SimpleReNamer.Tests
         }
 
         [Fact]
+        public void Start_OnAMissingFolderOrTheRootSelectsThePersonalFolderOrTheRoot()
+        {
+            string personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            h.Config.VisibleHideFile = true;
+            foreach (string[] saved in new[] { new[] { Path.Combine(h.Dir, "gone"), personal }, new[] { "/", "/" } })
+            {
+                h.Config.InitialOpenDir = saved[0];
+                h.Start();
+                Assert.Equal(saved[1], h.Get<ToolStripStatusLabel>("ActiveDirPath").Text);
+                Assert.Equal(Directory.GetFileSystemEntries(saved[1]).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal), h.Names());
+                h.Form.Close();
+            }
+        }
+
+        [Fact]
         public void Browse_ExpandingListsVisibleSubfoldersAndSelectingListsFiles()
         {
             Sub("a/b");
@@ -82,11 +97,13 @@ namespace SimpleReNamer.Tests
             TreeView tree = h.Get<TreeView>("DirectoryTree");
             tree.SelectedNode = tree.SelectedNode.Nodes[0];
             h.Form.Size = new Size(700, 500);
+            h.Get<SplitContainer>("LeftSplitContainer").SplitterDistance = 300;
             Pump();
             h.Form.Close();
 
             h.Start(false);
             Assert.Equal(new Size(700, 500), h.Form.Size);
+            Assert.Equal(300, h.Get<SplitContainer>("LeftSplitContainer").SplitterDistance);
             Assert.Equal(sub, h.Form.XMLConfigCls.InitialOpenDir);
             Assert.Equal(sub, h.Get<ToolStripStatusLabel>("ActiveDirPath").Text);
         }
