@@ -712,18 +712,18 @@ namespace SimpleReNamer
 			}
 
 			// OpenDir, the folder MakeRootNode settled on, is split on the separator, and index 0,
-			// the drive, is skipped. Any node whose name matches a segment is expanded. A match on
-			// the last segment is remembered in End, so MakeRootNode can select that folder after
-			// the tree is built.
+			// the drive, is skipped. A node whose name matches the segment at its own depth (index i
+			// is tree level i) is expanded. A match on the last segment is remembered in End, so
+			// MakeRootNode can select that folder after the tree is built.
 			string[] parseDirs = OpenDir.Split(new char[] { Path.DirectorySeparatorChar });
 			for (int i = 1; i < parseDirs.Length; i++)
 			{
-				if (node.Text == parseDirs[i])
+				if (node.Level == i && node.Text == parseDirs[i])
 				{
 					node.Expand();
 				}
 
-				if (node.Text == parseDirs[i] && i == parseDirs.Length - 1)
+				if (node.Level == i && node.Text == parseDirs[i] && i == parseDirs.Length - 1)
 				{
 					End = node;
 				}

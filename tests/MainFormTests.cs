@@ -47,12 +47,15 @@ namespace SimpleReNamer.Tests
         [Fact]
         public void Start_SelectsTheSavedFolderAndListsItsItems()
         {
-            h.Make("a.txt", 10);
-            Sub("sub");
+            // The saved folder has the same name as its ancestor h.Dir.
+            string name = Path.GetFileName(h.Dir), deep = "x/" + name;
+            h.Config.InitialOpenDir = Sub(deep);
+            h.Make(deep + "/a.txt", 10);
+            Sub(deep + "/sub");
             h.Start();
 
-            Assert.Equal(h.Dir, h.Get<ToolStripStatusLabel>("ActiveDirPath").Text);
-            Assert.Equal(Path.GetFileName(h.Dir), h.Get<TreeView>("DirectoryTree").SelectedNode.Text);
+            Assert.Equal(h.Config.InitialOpenDir, h.Get<ToolStripStatusLabel>("ActiveDirPath").Text);
+            Assert.Equal(name, h.Get<TreeView>("DirectoryTree").SelectedNode.Text);
             Assert.Equal(new[] { "a.txt", "sub" }, h.Names());
             Assert.Equal("フォルダ", h.Item("sub").SubItems[1].Text);
         }
