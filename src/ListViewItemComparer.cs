@@ -93,8 +93,8 @@ namespace SimpleReNamer
                 case ComparerMode.Integer:
                     // Integer and DateTime modes throw on text that does not parse, so those
                     // columns must hold only parseable values.
-                    comp = int.Parse(lviX.SubItems[_column].Text) -
-                        int.Parse(lviY.SubItems[_column].Text);
+                    comp = int.Parse(lviX.SubItems[_column].Text).CompareTo(
+                        int.Parse(lviY.SubItems[_column].Text));
                     break;
                 case ComparerMode.DateTime:
                     comp = DateTime.Compare(

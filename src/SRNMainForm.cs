@@ -858,7 +858,7 @@ namespace SimpleReNamer
 			Bitmap thumbnail = new Bitmap(w, h);
 
 			Graphics g = Graphics.FromImage(thumbnail);
-			g.FillRectangle(new SolidBrush(Color.White), 0, 0, w, h);
+			g.FillRectangle(Brushes.White, 0, 0, w, h);
 
 			// The smaller of the two scale factors keeps the aspect ratio, and the image is
 			// centred on a white background. For example, a 400x200 image in a 100x100 box gives
@@ -1062,6 +1062,9 @@ namespace SimpleReNamer
             if (e.Label != null)
             {
                 RenameProc(DirectoryView.Items[e.Item], e.Label);
+                // RenameProc stores the new path only when the rename succeeds; otherwise the
+                // label goes back to the name on disk.
+                e.CancelEdit = Path.GetFileName(DirectoryView.Items[e.Item].SubItems[4].Text) != e.Label;
             }
         }
 
@@ -1130,11 +1133,17 @@ namespace SimpleReNamer
                     {
                         if (ext == tmpext)
                         {
-                            // The image is loaded from a stream that is closed right after, so the
-                            // preview does not hold the file open through a file-name lock.
-                            FileStream fs = new FileStream(genesis, FileMode.Open, FileAccess.Read);
-                            ImagePreview.Image = Image.FromStream(fs);
-                            fs.Close();
+                            // The file is read whole into a memory stream, so the preview does not
+                            // hold the file open. That stream stays open with the image, as
+                            // Image.FromStream needs; a file that does not decode shows no preview.
+                            try
+                            {
+                                ImagePreview.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(genesis)));
+                            }
+                            catch (ArgumentException)
+                            {
+                                ImagePreview.Image = null;
+                            }
                             break;
                         }
                     }
@@ -1361,13 +1370,13 @@ namespace SimpleReNamer
                                 return;
 
                             case 0:
-                                File.Delete(path);
                                 type = "ファイル";
+                                File.Delete(path);
                                 break;
                             case 1:
                                 // Folders are deleted recursively, with all their contents.
-                                Directory.Delete(path, true);
                                 type = "フォルダ";
+                                Directory.Delete(path, true);
                                 break;
                         }
                     }

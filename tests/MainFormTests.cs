@@ -237,11 +237,14 @@ namespace SimpleReNamer.Tests
         public void Preview_GrowsShrinksAndClosesByItsButtons()
         {
             Png("p.png", 64, 32);
+            h.Make("bad.jpg", 10);
             h.Config.WidthStep = 7;
             h.Config.HeightStep = 3;
             h.Start();
             h.Select("p.png");
             Assert.Equal(new Size(64, 32), h.Form.ImagePreview.Image.Size);
+            h.Select("bad.jpg");
+            Assert.Null(h.Form.ImagePreview.Image);
             Panel panel = h.Get<Panel>("pnl_ImagePreview");
             Size size = panel.Size;
 
